@@ -26,12 +26,14 @@ namespace SIDUtilities
 				string LocalMachine = string.Empty;
 				if (LookupAccountSidW(ref LocalMachine, SIDptr, Name, ref cchname, DomainName, ref cchDomain, ref peUse) == true)
 				{
+					Marshal.FreeHGlobal(SIDptr);
 					string UserName = Name.ToString();
 					string Domain = DomainName.ToString();
 					return string.Format("{0}\\{1}", Domain, UserName);
 				}
 				else
 				{
+					Marshal.FreeHGlobal(SIDptr);
 					return "";
 				}
 
