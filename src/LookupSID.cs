@@ -17,7 +17,7 @@ namespace SIDUtilities
 			long cchname = 255;
 			long cchDomain = 255;
 			int peUse = 0;
-			IntPtr SIDptr = new System.IntPtr(0);
+			IntPtr SIDptr = IntPtr.Zero;
 			// On success the API allocates the binary SID into SIDptr; on failure (malformed text)
 			// the method returns an empty string without any lookup.
 			if (ConvertStringSidToSidW(ref SID, ref SIDptr) == true)
