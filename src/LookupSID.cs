@@ -27,9 +27,7 @@ namespace SIDUtilities
 				if (LookupAccountSidW(ref LocalMachine, SIDptr, Name, ref cchname, DomainName, ref cchDomain, ref peUse) == true)
 				{
 					Marshal.FreeHGlobal(SIDptr);
-					string UserName = Name.ToString();
-					string Domain = DomainName.ToString();
-					return string.Format("{0}\\{1}", Domain, UserName);
+					return string.Format("{0}\\{1}", DomainName.ToString(), Name.ToString());
 				}
 				else
 				{
